@@ -27,6 +27,12 @@ public class AmandaViewButtonTutorial : MonoBehaviour
 
     private void OnEnable()
     {
+        TargetDialogue = WaitForDialog.GetObject<Dialogue>();
+        ResetScan();
+    }
+    private void Update()
+    {
+        UpdateScan();
     }
     void ResetScan()
     {

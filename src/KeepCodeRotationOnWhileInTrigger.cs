@@ -50,7 +50,7 @@ public class KeepCodeRotationOnWhileInTrigger : MonoBehaviour, IValidatable
         // Any enabled renderer would make the zone visible in game, so all must be off.
         if (_allChildMeshRenderers.Any(x=>x.enabled))
         {
-            ValidatorIssue.CreateAndRegisterValidatorIssue("KeepCodeRotationOnWhileInTrigger: " + this + "'s has enabled meshrenderer is not kinematic!",
+            ValidatorIssue.CreateAndRegisterValidatorIssue("KeepCodeRotationOnWhileInTrigger: " + this + "'s meshrenderer is enabled!",
                 this);
         }
 

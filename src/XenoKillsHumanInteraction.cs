@@ -79,10 +79,9 @@ public class XenoKillsHumanInteraction : MonoBehaviour {
   foreach(IEnumerator ie in toRemoveFromIES)
    runningIES.Remove(ie);
   
-  // toAddToIEs is never cleared, so anything added is appended to runningIES again on every
-  // FixedUpdate.
   foreach(IEnumerator ie in toAddToIEs)
    runningIES.Add(ie);
+  toAddToIEs.Clear();
  }
 
  [ContextMenu("StartInteraction")]

@@ -98,10 +98,10 @@ namespace TalvaTix
                 Debug.LogError(e);
             }
 
-            // Waits at least one frame, then until the scene loader reports the home scene state,
-            // before touching saves.
+            // Waits at least one frame, then until the scene loader is idle (no level load
+            // running), before touching saves.
             yield return null;
-            while (MendelTools.SceneLoader.State != SceneLoadingState.MenuHomeScene)
+            while (MendelTools.SceneLoader.State != LevelState.Idle)
             {
                 yield return null;
             }

@@ -80,11 +80,13 @@ namespace TalvaTix.UI
             }
             
             // Clear old target
-            if (AttachedObjective != null &&
-                AttachedObjective.ObjectiveTask != null)
+            if (AttachedObjective != null)
             {
                 AttachedObjective.Detach(this);
-                AttachedObjective.ObjectiveTask.Detach(this);
+                if (AttachedObjective.ObjectiveTask != null)
+                    AttachedObjective.ObjectiveTask.Detach(this);
+                if (AttachedObjective.NPCArea != null)
+                    AttachedObjective.NPCArea.Detach(this);
             }
 
             // Attach new target

@@ -1,0 +1,10 @@
+namespace TalvaTix
+{
+    public enum GameOverType
+    {
+        None,
+        AmandaDied,
+        CrewIsDead,
+        Blackout,
+    }
+}

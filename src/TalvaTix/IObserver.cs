@@ -1,0 +1,7 @@
+namespace TalvaTix
+{
+    public interface IObserver<T>
+    {
+        void HandleEvent(object sender, T args);
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalvaTix
+{
+    public enum LevelObjectiveState
+    {
+        Active,
+        Completed,
+    }
+}

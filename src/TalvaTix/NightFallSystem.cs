@@ -1,0 +1,14 @@
+namespace TalvaTix
+{
+    /// <summary>
+    /// Tells its observers when night falls.
+    /// </summary>
+    public class NightFallSystem : ExtendedBehavior
+    {
+        private readonly ObserverList<NightFallEventArgs> observers = new ObserverList<NightFallEventArgs>();
+
+        public void Attach(IObserver<NightFallEventArgs> observer) => observers.Attach(observer);
+
+        public void Detach(IObserver<NightFallEventArgs> observer) => observers.Detach(observer);
+    }
+}

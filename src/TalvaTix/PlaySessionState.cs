@@ -1,0 +1,12 @@
+namespace TalvaTix
+{
+    public enum PlaySessionState
+    {
+        Unstarted,
+        MainMenu,
+        Playing,
+        Completed,
+        GameOver,
+        Credits,
+    }
+}

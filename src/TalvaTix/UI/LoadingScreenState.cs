@@ -1,0 +1,9 @@
+namespace TalvaTix.UI
+{
+    public enum LoadingScreenState
+    {
+        FullyInVisible,
+        InTransition,
+        FullyVisible
+    }
+}

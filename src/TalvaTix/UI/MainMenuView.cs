@@ -1,0 +1,6 @@
+namespace TalvaTix.UI
+{
+    public class MainMenuView : AnimatedMenuView
+    {
+    }
+}

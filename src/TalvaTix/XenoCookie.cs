@@ -1,0 +1,4 @@
+namespace TalvaTix
+{
+    public class XenoCookie : ExtendedBehavior { }
+}

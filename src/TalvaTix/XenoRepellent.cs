@@ -1,0 +1,4 @@
+namespace TalvaTix
+{
+    public class XenoRepellent : ExtendedBehavior { }
+}
