@@ -17,6 +17,10 @@ public static class DeviceInfoAndLogTailSender
 
     public static bool logging = false;
     /// <summary>
+    /// The form the report is posted to; a run or test may point it at this machine.
+    /// </summary>
+    public static string formUrl = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
+    /// <summary>
     /// Runs on first use of the class, so timestamps count seconds from then and recording starts
     /// then.
     /// </summary>
@@ -54,7 +58,7 @@ public static class DeviceInfoAndLogTailSender
 
     public static void PostDeviceInfoAndLogTailToSheet(string extraData = "")
     {
-      string url = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
+      string url = formUrl;
 
         WWWForm form = new WWWForm();
         DeviceInfo currentInfo = DeviceInfo.GetFromCurrentDevice();
@@ -90,7 +94,7 @@ public static class DeviceInfoAndLogTailSender
             //Now the rest from the back as much as we can fit
             List<string> theRest = new List<string>();
            // Newest first, so the latest lines get the remaining room; HITLIMIT marks the cut.
-           for(int i = (loggeds.Count-1); i > 10; i--)
+           for(int i = (loggeds.Count-1); i >= 10; i--)
             {
                 if(charCount + loggeds[i].Length > charCountLimit)
                 {

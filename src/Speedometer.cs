@@ -40,7 +40,7 @@ public class Speedometer : MonoBehaviour {
    smoothedVelocity = Vector3.zero;
    currSpeedChangeVel = Vector3.zero;
   }
-  if(float.IsNaN(superCurrSpeedChangeVel.x) || float.IsNaN(superCurrSpeedChangeVel.x)){
+  if(float.IsNaN(superSmoothedVelocity.x) || float.IsNaN(superCurrSpeedChangeVel.x)){
    superSmoothedVelocity = Vector3.zero;
    superCurrSpeedChangeVel = Vector3.zero;
   }
