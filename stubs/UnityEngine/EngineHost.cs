@@ -77,8 +77,8 @@ namespace UnityEngine
         }
 
         /// <summary>A fresh world: scenes, objects (now equal to null), builders and pending work dropped without
-        /// messages; Time, Resources, GuiLabels, Input, Screen, PlayerPrefs cache reset. FrameTime and
-        /// Application.persistentDataPath stay.</summary>
+        /// messages; Time, Resources, GuiLabels, Input, Screen, PlayerPrefs cache and the articy language
+        /// listeners reset. FrameTime and Application.persistentDataPath stay.</summary>
         public static void Reset()
         {
             World++;
@@ -99,6 +99,7 @@ namespace UnityEngine
             Input.touchCount = 0;
             Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
             PlayerPrefs.cache = null;
+            Articy.Unity.ArticyDatabase.Localization.OnLanguageChanged.RemoveAllListeners();
         }
 
         /// <summary>Sends OnApplicationQuit to every awake component.</summary>

@@ -74,6 +74,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke(T0 arg0, T1 arg1)
         {
