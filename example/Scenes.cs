@@ -40,6 +40,7 @@ public static class Scenes
         EngineHost.Reset();
         Application.persistentDataPath = dataPath;
         ArticyDatabase.Localization.Load(Path.Combine(AppContext.BaseDirectory, "Localization.json"));
+        ArticyDatabase.Localization.Language = "en";
         TutorialTag = Asset<MarkedObjectTag>("AmandaViewTutorial");
         TutorialDialogue = Dialog("Amanda: The door is open.", "Crew: On our way.");
         DebugDialogue = Dialog("Debug line one", "Debug line two", "Debug line three");

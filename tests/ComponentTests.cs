@@ -26,6 +26,7 @@ public class ComponentTests
     [Fact]
     public void LocalizedTextsFollowTheArticyLanguageUntilDestroyed()
     {
+        ToolsTests.Logs.Clear();
         string table = Path.GetTempFileName();
         File.WriteAllText(table, "{\"en\":null}");
         ArticyDatabase.Localization.Load(table);
