@@ -469,7 +469,7 @@ namespace TalvaTix
             if (eventSystem == null)
             {
                 Debug.LogError(LogText.SystemError("Could not find any EventSystem. This may cause problems with user interface", true));
-                var eventSystemGO = new GameObject("LoadBalancerComponent");
+                var eventSystemGO = new GameObject("EventSystem");
                 eventSystemGO.AddComponent<EventSystem>();
                 eventSystemGO.AddComponent<StandaloneInputModule>();
             }

@@ -46,17 +46,14 @@ namespace TalvaTix
             Debug.Log(LogText.Gameplay("Level completed: " + level.name));
             Notify(PlaySessionEventArgs.EventType.LevelCompleted);
 
-            if (MendelAnalytics.instance != null)
-            {
-                MendelAnalytics.instance.RecordLeveCompleted(level.name);
-                MendelAnalytics.instance.ResetRestartCOunt();
+            MendelAnalytics.instance.RecordLeveCompleted(level.name);
+            MendelAnalytics.instance.ResetRestartCOunt();
 
-                // The 1-based index equals the count for the last level of the campaign.
-                LevelFlow flow = MendelTools.GlobalGameSettings.LevelFlow;
-                if (flow.GetLevelIndexByName(level.name) == flow.MainCampaign.Count)
-                {
-                    MendelAnalytics.instance.RecordGameComplete();
-                }
+            // The 1-based index equals the count for the last level of the campaign.
+            LevelFlow flow = MendelTools.GlobalGameSettings.LevelFlow;
+            if (flow.GetLevelIndexByName(level.name) == flow.MainCampaign.Count)
+            {
+                MendelAnalytics.instance.RecordGameComplete();
             }
         }
 

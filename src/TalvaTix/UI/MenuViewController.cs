@@ -26,25 +26,6 @@ namespace TalvaTix.UI
             view.Show();
         }
 
-        /// <summary>
-        /// Hides the current view and shows the one before it, if any.
-        /// </summary>
-        public void Back()
-        {
-            if (history.Count == 0)
-            {
-                return;
-            }
-
-            if (CurrentView != null)
-            {
-                CurrentView.Hide();
-            }
-
-            CurrentView = history.Pop();
-            CurrentView.Show();
-        }
-
         public void ClearTransitionHistroyAndCurrentView()
         {
             history.Clear();
