@@ -59,5 +59,6 @@ public static class Program
         Console.WriteLine("Scenes: " + string.Join(", ", scenes) + " (active " + SceneManager.GetActiveScene().name + ")");
         Console.WriteLine("PlaySession: " + MendelTools.PlaySession.CurrentState
             + ", initialized: " + (GameInstance.Current != null && GameInstance.Current.Initialized) + ", time scale: " + Time.timeScale);
+        EngineHost.Quit();
     }
 }

@@ -34,12 +34,6 @@ namespace UnityEngine.AI
             return false;
         }
 
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, mask = 1, hit = true };
-            return true;
-        }
-
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.corners = new[] { sourcePosition, targetPosition };
@@ -57,14 +51,11 @@ namespace UnityEngine.AI
         Vector3 target;
 
         public float speed { get; set; } = 3.5f;
-        public float acceleration { get; set; } = 8f;
-        public float angularSpeed { get; set; } = 120f;
         public float stoppingDistance { get; set; }
         public bool isStopped { get; set; }
         public bool updateRotation { get; set; } = true;
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public bool hasPath { get; private set; }
-        public bool pathPending => false;
         public Vector3 velocity { get; private set; }
         public Vector3 nextPosition => transform.position;
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;

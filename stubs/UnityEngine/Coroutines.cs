@@ -33,7 +33,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
 
         public void StopAllCoroutines() => routines.ToList().ForEach(c => c.Stop());
 

@@ -30,7 +30,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
-        public bool IsValid() => data != null;
 
         public GameObject[] GetRootGameObjects()
         {

@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public static float time => (float)(inFixed ? ft : t);
         public static float deltaTime => inFixed ? fixedDeltaTime : (float)dt;
-        public static float unscaledTime => (float)ut;
         public static float unscaledDeltaTime => EngineHost.FrameTime;
         public static float realtimeSinceStartup => (float)ut;
         public static float fixedDeltaTime => 0.02f;
@@ -41,7 +40,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
@@ -151,8 +149,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), out int v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString());
-        public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
 
         public static void DeleteKey(string key)
         {

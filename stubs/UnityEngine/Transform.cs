@@ -14,8 +14,6 @@ namespace UnityEngine
         internal Transform p;
         internal readonly List<Transform> kids = new List<Transform>();
 
-        public Vector3 localPosition { get { return lp; } set { lp = value; } }
-        public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
 
         public Vector3 position
