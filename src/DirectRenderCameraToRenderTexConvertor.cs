@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Renders a camera into a RenderTexture at a fraction of the screen size. Only the scale is kept
-/// here.
+/// Stand-in for the renderer part that draws a camera into a RenderTexture at a fraction of the
+/// screen size: only the scale is kept here.
 /// </summary>
 public class DirectRenderCameraToRenderTexConvertor : MonoBehaviour
 {

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Runtime performance optimizer, created at the end of every level start. Only its switches are
-/// kept here.
+/// Stand-in for the runtime performance optimizer (created at the end of every level start), which
+/// works on the renderer: only its switches are kept here.
 /// </summary>
 public class DrarenixRuntimeOptimizer : MonoBehaviour
 {

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Outline effect. Only its switches and material cache are kept here.
+/// Stand-in for the outline effect, which needs a renderer: only its switches and material cache
+/// are kept here.
 /// </summary>
 public class QuickOutline : MonoBehaviour
 {

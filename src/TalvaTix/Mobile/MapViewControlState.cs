@@ -1,7 +1,7 @@
 namespace TalvaTix.Mobile
 {
     /// <summary>
-    /// Touch handling mode of the map view.
+    /// Stand-in for the map view's touch pan/pinch handling: only its mode switch is kept here.
     /// </summary>
     public class MapViewControlState
     {
