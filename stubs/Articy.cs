@@ -53,18 +53,10 @@ namespace Articy.Unity
 
     public class BaseGlobalVariables
     {
-        /// <summary>The values ResetVariables restores (the host may fill it).</summary>
-        public Dictionary<string, object> Defaults { get; } = new Dictionary<string, object>();
         public Dictionary<string, object> Variables { get; } = new Dictionary<string, object>();
 
-        public void ResetVariables()
-        {
-            Variables.Clear();
-            foreach (KeyValuePair<string, object> d in Defaults)
-            {
-                Variables[d.Key] = d.Value;
-            }
-        }
+        /// <summary>Back to the defaults: no variable is set until the game sets it.</summary>
+        public void ResetVariables() => Variables.Clear();
 
         public void SetVariableByString(string aVariableName, object aValue) => Variables[aVariableName] = aValue;
     }
@@ -97,9 +89,9 @@ namespace Articy.Unity
     [AttributeUsage(AttributeTargets.Field)]
     public class ArticyTypeConstraintAttribute : Attribute
     {
-        public ArticyTypeConstraintAttribute(Type type) => Type = type;
-
-        public Type Type { get; }
+        public ArticyTypeConstraintAttribute(Type type)
+        {
+        }
     }
 
     public class Branch
@@ -123,6 +115,8 @@ namespace Articy.Unity
     public class ArticyFlowPlayer : MonoBehaviour
     {
         IArticyObject startOn;
+        IFlowObject current;
+        List<Branch> branches = new List<Branch>();
 
         public IArticyObject StartOn
         {
@@ -130,23 +124,20 @@ namespace Articy.Unity
             set
             {
                 startOn = value;
-                Current = null;
-                Branches = new List<Branch>();
+                current = null;
+                branches = new List<Branch>();
             }
         }
 
-        public IFlowObject Current { get; private set; }
-        public IList<Branch> Branches { get; private set; } = new List<Branch>();
-
         public void Play(int aBranchIndex = 0)
         {
-            if (Current == null)
+            if (current == null)
             {
                 PauseOn(Enter(startOn as ArticyObject));
             }
-            else if (aBranchIndex < Branches.Count)
+            else if (aBranchIndex < branches.Count)
             {
-                Play(Branches[aBranchIndex]);
+                Play(branches[aBranchIndex]);
             }
         }
 
@@ -167,13 +158,12 @@ namespace Articy.Unity
             {
                 return;
             }
-            Current = o;
-            List<Branch> branches = new List<Branch>();
+            current = o;
+            branches = new List<Branch>();
             foreach (ArticyObject t in ((ArticyObject)o).Targets)
             {
                 branches.Add(new Branch(Enter(t)));
             }
-            Branches = branches;
             foreach (IArticyFlowPlayerCallbacks c in GetComponents<IArticyFlowPlayerCallbacks>())
             {
                 c.OnFlowPlayerPaused(o);

@@ -7,8 +7,6 @@ namespace TalvaTix
     {
         None,
         NavigatingTo,
-        Mounting,
-        Mounted,
-        Dismounting
+        Mounting
     }
 }

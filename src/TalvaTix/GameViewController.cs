@@ -34,7 +34,6 @@ namespace TalvaTix
 
         public void Attach(IObserver<GameViewControllerEventArgs> observer) => observers.Attach(observer);
 
-        public void Detach(IObserver<GameViewControllerEventArgs> observer) => observers.Detach(observer);
 
         public void ClearAndUpdateGameViewsList()
         {
@@ -65,7 +64,7 @@ namespace TalvaTix
 
             CurrentView = view;
             Debug.Log(LogText.UIEvent("Game view " + view.name));
-            observers.Notify(this, new GameViewControllerEventArgs(view));
+            observers.Notify(this, new GameViewControllerEventArgs());
         }
 
         public void FindAndInitializePortableMonitor()

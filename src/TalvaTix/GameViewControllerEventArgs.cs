@@ -1,5 +1,3 @@
-using TalvaTix.UI;
-
 namespace TalvaTix
 {
     /// <summary>
@@ -7,11 +5,5 @@ namespace TalvaTix
     /// </summary>
     public class GameViewControllerEventArgs
     {
-        public GameView View { get; private set; }
-
-        public GameViewControllerEventArgs(GameView view)
-        {
-            View = view;
-        }
     }
 }

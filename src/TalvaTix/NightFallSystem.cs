@@ -9,6 +9,5 @@ namespace TalvaTix
 
         public void Attach(IObserver<NightFallEventArgs> observer) => observers.Attach(observer);
 
-        public void Detach(IObserver<NightFallEventArgs> observer) => observers.Detach(observer);
     }
 }

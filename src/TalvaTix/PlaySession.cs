@@ -16,8 +16,6 @@ namespace TalvaTix
 
         public void Attach(IObserver<PlaySessionEventArgs> observer) => observers.Attach(observer);
 
-        public void Detach(IObserver<PlaySessionEventArgs> observer) => observers.Detach(observer);
-
         public override void Initialize()
         {
             base.Initialize();

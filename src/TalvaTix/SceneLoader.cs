@@ -22,7 +22,6 @@ namespace TalvaTix
         public LevelState State { get; private set; }
 
         public void Attach(IObserver<ProcessUpdateEventArgs> o) => observers.Attach(o);
-        public void Detach(IObserver<ProcessUpdateEventArgs> o) => observers.Detach(o);
 
         public static bool IsSceneLoaded(string sceneName)
         {

@@ -4,9 +4,7 @@ namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus
     {
-        PathComplete,
-        PathPartial,
-        PathInvalid
+        PathComplete
     }
 
     public class NavMeshPath
@@ -17,11 +15,8 @@ namespace UnityEngine.AI
 
     public struct NavMeshHit
     {
-        public Vector3 position { get; set; }
-        public float distance { get; set; }
         /// <summary>Area mask at the hit; the whole plane is area 0 (Walkable), mask 1.</summary>
         public int mask { get; set; }
-        public bool hit { get; set; }
     }
 
     public static class NavMesh
@@ -30,7 +25,7 @@ namespace UnityEngine.AI
 
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
         {
-            hit = new NavMeshHit { position = targetPosition, distance = Vector3.Distance(sourcePosition, targetPosition), mask = 1 };
+            hit = new NavMeshHit { mask = 1 };
             return false;
         }
 
@@ -53,12 +48,9 @@ namespace UnityEngine.AI
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
         public bool isStopped { get; set; }
-        public bool updateRotation { get; set; } = true;
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public bool hasPath { get; private set; }
-        public Vector3 velocity { get; private set; }
         public Vector3 nextPosition => transform.position;
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;
         public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
 
         public NavMeshPath path
@@ -84,7 +76,6 @@ namespace UnityEngine.AI
         public void ResetPath()
         {
             hasPath = false;
-            velocity = Vector3.zero;
         }
 
         public bool Warp(Vector3 newPosition)
@@ -96,18 +87,15 @@ namespace UnityEngine.AI
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path);
 
-        /// <summary>Samples maxDistance ahead along the path; the plane has mask 1 everywhere.</summary>
+        /// <summary>Samples ahead along the path: the plane has mask 1 everywhere, so no other area is met.</summary>
         public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
         {
-            Vector3 p = transform.position;
-            float d = Mathf.Min(maxDistance, remainingDistance);
-            hit = new NavMeshHit { position = d > 0f ? p + (target - p).normalized * d : p, distance = d, mask = 1 };
+            hit = new NavMeshHit { mask = 1 };
             return false;
         }
 
         void Update()
         {
-            velocity = Vector3.zero;
             if (!hasPath || isStopped || Time.deltaTime <= 0f)
             {
                 return;
@@ -119,10 +107,9 @@ namespace UnityEngine.AI
                 float step = Mathf.Min(speed * Time.deltaTime, left);
                 Vector3 next = step >= dist ? target : p + (target - p) / dist * step;
                 transform.position = next;
-                velocity = (next - p) / Time.deltaTime;
                 Vector3 dir = next - p;
                 dir.y = 0f;
-                if (updateRotation && dir.magnitude > 1e-5f)
+                if (dir.magnitude > 1e-5f)
                 {
                     transform.LookAt(next + dir);
                 }

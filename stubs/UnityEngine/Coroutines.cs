@@ -33,7 +33,6 @@ namespace UnityEngine
             return c;
         }
 
-
         public void StopAllCoroutines() => routines.ToList().ForEach(c => c.Stop());
 
         /// <summary>Calls the parameterless method of that name (private ones too) after time scaled seconds.</summary>
@@ -159,12 +158,10 @@ namespace UnityEngine
 
     /// <summary>Starts an HTTP form POST at once. Yielding it waits for the answer (the coroutine pass blocks
     /// until the request ends, at most its 10 s timeout).</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task task;
-
-        public WWW(string url, WWWForm form) : this(url, form.data) { }
 
         public WWW(string url, byte[] postData)
         {
@@ -193,6 +190,5 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public override bool keepWaiting => !task.Wait(15000);
-        public void Dispose() { }
     }
 }

@@ -7,9 +7,7 @@ namespace UnityEngine.Analytics
     public enum AnalyticsResult
     {
         Ok,
-        NotInitialized,
-        AnalyticsDisabled,
-        InvalidData
+        AnalyticsDisabled
     }
 
     public static class Analytics
@@ -48,26 +46,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>Listeners in the order added; Invoke calls a copy, so a listener may add or remove.</summary>
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
-        public void Invoke()
-        {
-            foreach (UnityAction a in listeners.ToArray())
-            {
-                a();
-            }
-        }
-    }
-
     public class UnityEvent<T0, T1>
     {
         readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
@@ -90,17 +71,7 @@ namespace UnityEngine.Rendering
 {
     public enum GraphicsDeviceType
     {
-        Direct3D11 = 2,
-        Null = 4,
-        OpenGLES2 = 8,
-        OpenGLES3 = 11,
-        PlayStation4 = 13,
-        XboxOne = 14,
-        Metal = 16,
-        OpenGLCore = 17,
-        Direct3D12 = 18,
-        Vulkan = 21,
-        Switch = 22
+        Null = 4
     }
 }
 
@@ -109,9 +80,9 @@ namespace UnityEngine.Serialization
     [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : System.Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) => this.oldName = oldName;
-
-        public string oldName { get; }
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+        }
     }
 }
 

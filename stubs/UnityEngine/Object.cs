@@ -108,7 +108,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t) => EngineHost.destroys.Add(new KeyValuePair<Object, double>(obj, Time.t + t));
 
-
         /// <summary>Moves the object's root GameObject to the "DontDestroyOnLoad" scene, which is never unloaded.</summary>
         public static void DontDestroyOnLoad(Object target) =>
             ((target as GameObject)?.transform ?? (target as Component).transform).root.gameObject.own = EngineHost.DontDestroyScene;

@@ -18,7 +18,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneOp : AsyncOperation
     {
         public string name;
-        public SceneData scene;
         public LoadSceneMode mode;
         public bool unload, async;
     }
@@ -65,7 +64,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(new SceneOp { name = sceneName, mode = mode });
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(new SceneOp { name = sceneName, mode = mode, async = true });
         public static AsyncOperation UnloadSceneAsync(string sceneName) => Queue(new SceneOp { name = sceneName, unload = true });
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Queue(new SceneOp { scene = scene.data, unload = true });
 
         private static AsyncOperation Queue(SceneOp op)
         {
@@ -100,7 +98,7 @@ namespace UnityEngine.SceneManagement
                 }
                 ops.RemoveAt(0);
                 if (op.unload)
-                    Unload(op.scene ?? EngineHost.scenes.FirstOrDefault(s => s.name == op.name));
+                    Unload(EngineHost.scenes.FirstOrDefault(s => s.name == op.name));
                 else
                     Load(op.name, op.mode);
                 op.progress = 1f;

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (not Unity's code): Transform, a GameObject's position, rotation and
 // scale and its place among parents and children. A child keeps its local position and rotation, so it
 // follows its parent's translation and rotation (scale does not carry over to children here).
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 lp, ls = Vector3.one;
         internal Quaternion lr = Quaternion.identity;
@@ -33,15 +32,14 @@ namespace UnityEngine
         public Transform root => p is null ? this : p.root;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
-        public IEnumerator GetEnumerator() => kids.ToList().GetEnumerator();
 
         internal IEnumerable<Transform> Ancestry()
         {
             for (Transform t = this; !(t is null); t = t.p) yield return t;
         }
 
-        /// <summary>Re-parents, keeping the world position and rotation unless worldPositionStays is false.</summary>
-        public void SetParent(Transform parent, bool worldPositionStays = true)
+        /// <summary>Re-parents, keeping the world position and rotation.</summary>
+        public void SetParent(Transform parent)
         {
             if (parent != null && parent.Ancestry().Contains(this)) return;
             Vector3 wp = position;
@@ -50,11 +48,8 @@ namespace UnityEngine
             p?.kids.Remove(this);
             p = parent;
             p?.kids.Add(this);
-            if (worldPositionStays)
-            {
-                position = wp;
-                rotation = wr;
-            }
+            position = wp;
+            rotation = wr;
             EngineHost.Refresh(gameObject);
         }
 

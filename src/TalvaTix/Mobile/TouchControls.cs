@@ -11,11 +11,6 @@ namespace TalvaTix.Mobile
     {
         private readonly List<TouchableElement> touchables = new List<TouchableElement>();
 
-        /// <summary>
-        /// The game view the touches act in.
-        /// </summary>
-        public GameView CurrentView { get; private set; }
-
         public void Register(TouchableElement element)
         {
             if (!touchables.Contains(element))
@@ -37,9 +32,11 @@ namespace TalvaTix.Mobile
             }
         }
 
+        /// <summary>
+        /// Attached for game view changes; a tap reaches whichever element is enabled.
+        /// </summary>
         public void HandleEvent(object sender, GameViewControllerEventArgs args)
         {
-            CurrentView = args.View;
         }
     }
 }
