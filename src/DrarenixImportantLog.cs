@@ -46,14 +46,14 @@ public class DrarenixImportantLog : MonoBehaviour
 
             if (value)
             {
-                // The threaded event can run off the main thread, and this handler touches shared
-                // lists and starts coroutines from there.
-                Application.logMessageReceivedThreaded += OnGotAnyLog;
+                // The main-thread event, since this handler touches shared lists and starts
+                // coroutines.
+                Application.logMessageReceived += OnGotAnyLog;
                 
             }
             else
             {
-                Application.logMessageReceivedThreaded -= OnGotAnyLog;
+                Application.logMessageReceived -= OnGotAnyLog;
             }
 
             m_showAllLogging = value;

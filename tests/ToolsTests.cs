@@ -50,6 +50,10 @@ public class ToolsTests
         L.ShowStackTracesWhileLogging = true;
         L.Log("one", 1f);
         Debug.LogWarning("seen");
+        var worker = new System.Threading.Thread(() => Debug.Log("worker"));
+        worker.Start();
+        worker.Join();
+        Assert.DoesNotContain(L.shownAllLogs, l => l.Contains("]worker"));
         Input.touchCount = 1;
         Time.timeScale = 0f;
         EngineHost.RunSeconds(5.5f);

@@ -14,6 +14,8 @@ namespace UnityEngine
     public static class EngineHost
     {
         internal static int World = 1;
+        /// <summary>The engine's main thread: the one that first used it, then the one that last reset it.</summary>
+        internal static int mainThread = Environment.CurrentManagedThreadId;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static SceneData active, ddol, building;
@@ -82,6 +84,7 @@ namespace UnityEngine
         public static void Reset()
         {
             World++;
+            mainThread = Environment.CurrentManagedThreadId;
             objects.Clear();
             scenes.Clear();
             active = ddol = building = null;

@@ -35,7 +35,7 @@ namespace UnityEngine
     public enum StackTraceLogType { None, ScriptOnly, Full }
 
     /// <summary>Prints "[Log] msg", "[Warning] msg", "[Error] msg" or "[Exception] Type: msg" (the exception also
-    /// to Console.Error) and raises Application.logMessageReceived and logMessageReceivedThreaded.</summary>
+    /// to Console.Error) and raises Application.logMessageReceivedThreaded, and logMessageReceived on the main thread.</summary>
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message);
@@ -87,7 +87,7 @@ namespace UnityEngine
 
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
+            if (Environment.CurrentManagedThreadId == EngineHost.mainThread) logMessageReceived?.Invoke(condition, stackTrace, type);
             logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
         }
     }
