@@ -72,6 +72,13 @@ public class LevelLoadingTests
         Assert.Equal(LoadingScreenState.FullyInVisible, s.visibilityState);
         Assert.False(s.gameObject.activeSelf);
         s.Show();
+        EngineHost.RunSeconds(0.35f);
+        s.Hide();
+        EngineHost.RunSeconds(0.1f);
+        s.Show();
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(s.gameObject.activeSelf && s.visibilityState == LoadingScreenState.FullyVisible);
+        s.Show();
         s.Hide(true);
         Assert.False(s.gameObject.activeSelf);
         Assert.Equal(0f, s.canvasGroup.alpha);
@@ -83,6 +90,7 @@ public class LevelLoadingTests
         Assert.False(s.BG.gameObject.activeSelf);
         s.SetLoadingScreen(LoadingScreenBG.Default);
         Assert.False(s.OpeningLogo.activeSelf);
+        Assert.True(s.BG.gameObject.activeSelf);
     }
 
     [Fact]

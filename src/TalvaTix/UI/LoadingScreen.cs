@@ -41,10 +41,11 @@ namespace TalvaTix.UI
         {
             Debug.Log(LogText.UIEvent(this.GetType() + " => Show"));
             // Alpha starts at 0 and the object is activated before the coroutine starts, since a
-            // coroutine cannot start on an inactive object.
+            // coroutine cannot start on an inactive object. A running fade-out is stopped first.
             ProgressBar.value = 0;
             canvasGroup.alpha = 0f;
             gameObject.SetActive(true);
+            StopAllCoroutines();
             StartCoroutine(TweeningVisibilityTo(1f));
         }
 
@@ -161,6 +162,11 @@ namespace TalvaTix.UI
             {
                 OpeningLogo.SetActive(false);
             }
+
+            if (BG != null)
+            {
+                BG.gameObject.SetActive(true);
+            }
         }
 
         public void ShowOpeningLogo()
@@ -172,8 +178,7 @@ namespace TalvaTix.UI
 
             if (BG != null)
             {
-                // The opening logo turns the background off, and ShowDefault does not turn it back
-                // on.
+                // The opening logo turns the background off; ShowDefault turns it back on.
                 BG.gameObject.SetActive(false);
             }
         }
