@@ -319,7 +319,7 @@ public class XenoKillsHumanInteraction : MonoBehaviour {
   StartCoroutine(KeepingHumaStill());
   victim.SetInvisibleForXenoKill();
   
-  attacker.transform.LookAt(new Vector3(victim.transform.position.x, victim.transform.position.y, victim.transform.position.z));
+  attacker.transform.LookAt(new Vector3(victim.transform.position.x, attacker.transform.position.y, victim.transform.position.z));
   
   // The alien's stop point is startAnimAtDist plus 1 ahead; the victim stands 1 further along the
   // same facing.

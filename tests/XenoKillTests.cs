@@ -44,10 +44,16 @@ public class XenoKillTests
             Assert.True(kill && v.deadOrDyingFromXenoAttackInteraction);
             Assert.Equal(10, alien.Actor.NavMeshAgent.speed);
             Assert.NotEqual(Vector3.zero, v.overridePanicRunToDir);
+            EngineHost.FrameTime = 0.02f;
             while (!kill.murderStarted)
             {
                 EngineHost.RunFrame();
             }
+            // A fixed tick a frame: queued, then one step a tick, so the kill's anchors come on the fourth.
+            EngineHost.RunSeconds(0.06f);
+            Assert.Null(kill.attackerMatchTargetParams.targetAnchor);
+            EngineHost.RunFrame();
+            Assert.NotNull(kill.attackerMatchTargetParams.targetAnchor);
             EngineHost.RunSeconds(0.3f);
             Assert.True(v.IsAlive);
             Assert.False(v.GetComponentInChildren<MeshRenderer>().enabled);
@@ -64,6 +70,7 @@ public class XenoKillTests
         {
             Application.logMessageReceived -= log;
             MendelDebug.DoHeavyLogging = false;
+            EngineHost.FrameTime = 1f / 60f;
         }
     }
 
