@@ -42,15 +42,19 @@ public static class DeviceInfoAndLogTailSender
     }
     private static void AddToLoggeds(string condition, string stackTrace, LogType type)
     {
-        // e.g. "[12.345 Warning]message", a line break, then the stack trace.
-        loggeds.Add("["+timer.Elapsed.TotalSeconds.ToString("0.000")+ " "+type+"]"+condition+ "\n"+ stackTrace);
-        // Unsubscribes at the tenth message, so the list normally holds the first ten after
-        // recording started.
-        if (loggeds.Count == 10)
+        // The threaded event can come from several threads at once.
+        lock (loggeds)
         {
-            initialLogDone = true;
-            logging = false;
-            Application.logMessageReceivedThreaded -= AddToLoggeds;
+            // e.g. "[12.345 Warning]message", a line break, then the stack trace.
+            loggeds.Add("["+timer.Elapsed.TotalSeconds.ToString("0.000")+ " "+type+"]"+condition+ "\n"+ stackTrace);
+            // Unsubscribes at the tenth message, so the list normally holds the first ten after
+            // recording started.
+            if (loggeds.Count == 10)
+            {
+                initialLogDone = true;
+                logging = false;
+                Application.logMessageReceivedThreaded -= AddToLoggeds;
+            }
         }
 
     }

@@ -212,7 +212,7 @@ namespace TalvaTix
             {
                 case "ENTRY_SCENE":
                     {
-                        if (MendelTools.PlaySession.CurrentState != PlaySessionState.MainMenu)
+                        if (MendelTools.PlaySession.CurrentState != PlaySessionState.Unstarted)
                         {
                             MendelTools.PlaySession.SetUnstarted();
                         }

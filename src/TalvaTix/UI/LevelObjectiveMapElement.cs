@@ -290,7 +290,7 @@ namespace TalvaTix.UI
             {
                 Debug.LogError(LogText.SystemError("Attached objective was null"), this);
             }
-            else
+            else if (LocationElement != null)
             {
                 ChangeState(State.ShowDefault);
             }
