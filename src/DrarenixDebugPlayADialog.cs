@@ -14,7 +14,7 @@ using UnityEngine.UI;
 /// </summary>
 public class DrarenixDebugPlayADialog : MonoBehaviour, IArticyFlowPlayerCallbacks
 {
-    ArticyFlowPlayer platyr;
+    ArticyFlowPlayer flowPlayer;
     
 
     List<string> loggeds = new List<string>();
@@ -32,8 +32,8 @@ public class DrarenixDebugPlayADialog : MonoBehaviour, IArticyFlowPlayerCallback
     void Start()
     {
         // Needs an ArticyFlowPlayer on the same object; this component is its callback target.
-        platyr = GetComponent<ArticyFlowPlayer>();
-        platyr.Play();
+        flowPlayer = GetComponent<ArticyFlowPlayer>();
+        flowPlayer.Play();
     }
     
     public void OnFlowPlayerPaused(IFlowObject aObject)
@@ -65,7 +65,7 @@ public class DrarenixDebugPlayADialog : MonoBehaviour, IArticyFlowPlayerCallback
 
     void Continuetinh()
     {
-        platyr.Play();
+        flowPlayer.Play();
     }
     
     
