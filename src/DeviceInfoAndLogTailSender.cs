@@ -125,8 +125,8 @@ public static class DeviceInfoAndLogTailSender
             lasts = sb.ToString();
         }
 
-        string dinfoAndLast = SystemInfo.deviceModel+"\n"+ SystemInfo.deviceName;
-        form.AddField("entry.442162068",dinfoAndLast);
+        string deviceModelAndName = SystemInfo.deviceModel+"\n"+ SystemInfo.deviceName;
+        form.AddField("entry.442162068",deviceModelAndName);
         form.AddField("entry.461431095", serializedJson);
         form.AddField("entry.1659179197", lasts);
         byte[] formData = form.data;

@@ -291,12 +291,12 @@ public class XenoKillsHumanInteraction : MonoBehaviour {
   attacker.SetNavigationTarget(victim.transform.position);
   attacker.SetNavigationSpeed(10);
   
-  Vector3 vicToAlienNormDir = (victim.transform.position - attacker.transform.position).normalized;
+  Vector3 alienToVicNormDir = (victim.transform.position - attacker.transform.position).normalized;
   // The chase direction swings up to 45 degrees either side over time. The smoothing below turns
   // it at most 10 degrees per second.
-  vicToAlienNormDir = Quaternion.Euler(0,45*Mathf.Sin(Time.time),0) * vicToAlienNormDir;
+  alienToVicNormDir = Quaternion.Euler(0,45*Mathf.Sin(Time.time),0) * alienToVicNormDir;
   
-  smoothedPanicRunDir = Vector3.RotateTowards(smoothedPanicRunDir, vicToAlienNormDir, 10 * Mathf.Deg2Rad * Time.deltaTime, 1000);
+  smoothedPanicRunDir = Vector3.RotateTowards(smoothedPanicRunDir, alienToVicNormDir, 10 * Mathf.Deg2Rad * Time.deltaTime, 1000);
   victim.overridePanicRunToDir = smoothedPanicRunDir;
   
   if(Alien.current.HasKilled){

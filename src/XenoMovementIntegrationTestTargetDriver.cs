@@ -119,10 +119,10 @@ public class XenoMovementIntegrationTestTargetDriver : MonoBehaviour {
    currTotalLen += Vector3.Distance(a.position, b.position);
    
    if(currTotalLen > toFind){
-    float ofTheLeft = (toFind - lastTot);
-    float ofTheUpper = (currTotalLen - lastTot);
+    float intoSegment = (toFind - lastTot);
+    float segmentLen = (currTotalLen - lastTot);
     
-    Vector3 pos = Vector3.Lerp(a.position, b.position, ofTheLeft / ofTheUpper);
+    Vector3 pos = Vector3.Lerp(a.position, b.position, intoSegment / segmentLen);
     return pos;
    }
   }
