@@ -47,8 +47,7 @@ public class MendelAnalytics : MonoBehaviour {
  }
  
  int GetCountStoryNPCSAlive(){
-  int npcc = MendelTools.DialogPlayer.ActorsAliveCount();
-  return npcc;
+  return MendelTools.DialogPlayer.ActorsAliveCount();
  }
  int GetCountNPCSAlive(){
   var npcs = MendelTools.ActorTracker.Actors.Where(x=>x.Character.IsNPC() && x.IsAlive).ToList();

@@ -69,7 +69,7 @@ public class XenoKillInteractionAutoStarter : MonoBehaviour {
   currentInteraction = Instantiate(Resources.Load<XenoKillsHumanInteraction>("XenoKillsHumanInteraction_template"));
   currentInteraction.gameObject.SetActive(true);
   currentInteraction.transform.position = transform.position;
-  currentInteraction.transform.rotation = transform.transform.rotation;
+  currentInteraction.transform.rotation = transform.rotation;
   currentInteraction.attacker = allen.Actor;
   currentInteraction.victim = inVictim;
   currentInteraction.StartInteraction();

@@ -122,8 +122,7 @@ public class XenoMovementIntegrationTestTargetDriver : MonoBehaviour {
     float intoSegment = (toFind - lastTot);
     float segmentLen = (currTotalLen - lastTot);
     
-    Vector3 pos = Vector3.Lerp(a.position, b.position, intoSegment / segmentLen);
-    return pos;
+    return Vector3.Lerp(a.position, b.position, intoSegment / segmentLen);
    }
   }
   

@@ -342,7 +342,7 @@ namespace TalvaTix.UI
             {
                 if (_follow == null)
                 {
-                    _follow = base.GetComponent<FollowTransform>();
+                    _follow = GetComponent<FollowTransform>();
                 }
                 return _follow;
             }
