@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 7: objectives, their map markers, the Amanda view tutorial and the dialogue players, in LEVEL_1.</summary>
+/// <summary>Objectives, their map markers, the Amanda view tutorial and the dialogue players, in LEVEL_1.</summary>
 public class ObjectiveTests
 {
     static T Get<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(x => x.name == name);

@@ -10,7 +10,7 @@ using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 5: finishing a level (complete, game over), the menu views, analytics.</summary>
+/// <summary>Finishing a level (complete, game over), the menu views, analytics.</summary>
 public class SessionTests
 {
     static void Run(float seconds) => EngineHost.RunSeconds(seconds);
